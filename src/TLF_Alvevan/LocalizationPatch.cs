@@ -48,6 +48,7 @@ namespace TLF_Alvevan
             if (processedTables.Contains(tableName)) return;
 
             processedTables.Add(tableName);
+            DumpTableToFile(table);
             ApplyTranslationsToWholeTable(table);
         }
 
