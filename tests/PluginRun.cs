@@ -73,7 +73,10 @@ sealed class PluginRun : IDisposable
 
     public void Dispose()
     {
-        new Harmony("ALVEVAN").UnpatchAll("ALVEVAN");
+        // By owner: the copies of the plugin share one module id, so Harmony can't tell their patch methods apart.
+        var harmony = new Harmony("ALVEVAN");
+        foreach (var original in Harmony.GetAllPatchedMethods().ToList())
+            harmony.Unpatch(original, HarmonyPatchType.All, "ALVEVAN");
         Console.SetOut(console);
         Directory.Delete(root, true);
     }
