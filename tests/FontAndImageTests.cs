@@ -93,12 +93,15 @@ public class FontAndImageTests
     }
 
     [Fact]
-    public void An_image_in_another_scene_or_with_no_png_keeps_its_sprite()
+    public void An_image_in_another_scene_or_with_no_or_a_bad_png_keeps_its_sprite()
     {
         using var run = new PluginRun().Load();
         run.Write("Images/Title_Logo.png", Png(640, 160));
         var withoutPng = Sprite("Background");
         Assert.Same(withoutPng, EnableImage(withoutPng).sprite);
+        run.Write("Images/Broken.png", "not an image");
+        var withBadPng = Sprite("Broken");
+        Assert.Same(withBadPng, EnableImage(withBadPng).sprite);
 
         SceneManager.LoadScene("LEVEL 1");
         var elsewhere = Sprite("Title Logo");

@@ -45,7 +45,7 @@ public class LocalizationTests
     }
 
     [Fact]
-    public void A_table_is_translated_once_so_a_later_entry_stays_as_it_is()
+    public void A_table_is_translated_once_a_load_so_a_later_entry_stays_as_it_is()
     {
         using var run = new PluginRun();
         run.Write("LocalizationTables/Menu.json", MenuFile);
@@ -56,6 +56,9 @@ public class LocalizationTests
         var added = menu.m_TableEntries[1] = new StringTableEntry { Value = "New Game" };
 
         Assert.Equal("New Game", Database.GenerateLocalizedString(menu, added));
+
+        var reloaded = Table("Menu", "New Game");
+        Assert.Equal("لعبة جديدة", Database.GenerateLocalizedString(reloaded, reloaded.m_TableEntries[0]));
     }
 
     [Fact]

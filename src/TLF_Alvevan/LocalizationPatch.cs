@@ -22,10 +22,11 @@ namespace TLF_Alvevan
     class Patch_GenerateLocalizedString_SaveAll
     {
         /// <summary>
-        /// Keyed by table name. Each table is translated once, the first time a string is generated
-        /// from it. Entries added to that table afterwards are not translated.
+        /// Keyed by table instance. Each loaded table is translated once, the first time a string is
+        /// generated from it, and again if it is released and loaded anew. Entries added to that
+        /// table afterwards are not translated.
         /// </summary>
-        private static HashSet<string> processedTables = new HashSet<string>();
+        private static HashSet<int> processedTables = new HashSet<int>();
         private static Dictionary<string, Dictionary<string, string>> translationCache =
             new Dictionary<string, Dictionary<string, string>>();
 
@@ -43,11 +44,11 @@ namespace TLF_Alvevan
             if (table == null) return;
 
             // The table name must equal a JSON file name without its extension, because that is
-            // the key in translationCache.
-            string tableName = table.name;
-            if (processedTables.Contains(tableName)) return;
+            // the key in translationCache. A reloaded table is a new instance with a new ID.
+            int tableId = table.GetInstanceID();
+            if (processedTables.Contains(tableId)) return;
 
-            processedTables.Add(tableName);
+            processedTables.Add(tableId);
             DumpTableToFile(table);
             ApplyTranslationsToWholeTable(table);
         }

@@ -392,7 +392,8 @@ namespace TLF_Alvevan
                     // The 2x2 size is only a placeholder. LoadImage resizes the texture to the
                     // PNG's real dimensions.
                     Texture2D replacementTexture = new Texture2D(2, 2);
-                    ImageConversion.LoadImage(replacementTexture, pngData);
+                    if (!ImageConversion.LoadImage(replacementTexture, pngData))
+                        throw new InvalidDataException("not a valid PNG image");
                     replacementTexture.Apply();
 
 
