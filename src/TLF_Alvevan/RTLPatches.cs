@@ -200,7 +200,7 @@ namespace TLF_Alvevan
                         };
                         // The processed result is written back through the same setter, which is
                         // why the guard above must already be set.
-                        __instance.text = AssemblyLoader.Process(__instance.text);
+                        __instance.text = TextReshaper.Process(__instance.text);
                         processed.Remove(__instance);
                         return;
                     }
@@ -217,7 +217,7 @@ namespace TLF_Alvevan
 
                 processed.Add(__instance);
                 __instance.isRightToLeftText = true;
-                __instance.text = AssemblyLoader.Process(__instance.text);
+                __instance.text = TextReshaper.Process(__instance.text);
                 processed.Remove(__instance);
             }
         }

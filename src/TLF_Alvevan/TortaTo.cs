@@ -290,7 +290,7 @@ namespace TLF_Alvevan
         }
     }
 
-    class AssemblyLoader
+    class TextReshaper
     {
         // استيراد الدالة بناءً على معلومات dumpbin
         [DllImport("TextReshaping.dll", 
