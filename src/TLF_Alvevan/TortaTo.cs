@@ -180,8 +180,7 @@ namespace TLF_Alvevan
             try
             {
                 // Get base directory
-                string debugAssemblyPath = typeof(NativeLoader).Assembly.Location;
-                string path = Path.GetDirectoryName(debugAssemblyPath);
+                string path = Path.GetDirectoryName(typeof(NativeLoader).Assembly.Location);
                 Plugin.Log.LogInfo($"Base directory: {path}");
 
                 // Determine architecture
@@ -367,8 +366,7 @@ namespace TLF_Alvevan
             // Such sprites are looked up by instance ID, which Unity assigns at runtime.
             if (string.IsNullOrEmpty(cleanedName) || cleanedName == "Unnamed")
             {
-                var id = sprite.GetInstanceID();
-                cleanedName = $"Sprite_{id}";
+                cleanedName = $"Sprite_{sprite.GetInstanceID()}";
             }
 
 
@@ -429,8 +427,7 @@ namespace TLF_Alvevan
 
             // Each character that is invalid in file names becomes '_'. This keeps Path.Combine
             // from treating parts of the name as directories.
-            string invalidChars = new string(Path.GetInvalidFileNameChars());
-            foreach (char c in invalidChars)
+            foreach (char c in Path.GetInvalidFileNameChars())
             {
                 cleaned = cleaned.Replace(c, '_');
             }
